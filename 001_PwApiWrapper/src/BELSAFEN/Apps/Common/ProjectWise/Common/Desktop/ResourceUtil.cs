@@ -1,0 +1,28 @@
+using System;
+using System.Resources;
+using System.Windows.Forms;
+using System.Reflection;
+
+namespace NORLANIA.Common
+{
+    public class ResourceUtil
+    {
+        public static ResourceManager GetResourceBySubstring(Assembly assy, String str)
+        {
+            string[] resources = assy.GetManifestResourceNames();
+
+            foreach (string resource in resources)
+            {
+                if (-1 != resource.IndexOf(str))
+                {
+                    string resourcename = resource.Substring(0, resource.IndexOf(".resources"));
+                    ResourceManager mgr = new ResourceManager(resourcename, assy);
+
+                    return mgr;
+                }
+            }
+
+            return null;
+        }
+    }
+}
