@@ -24,6 +24,7 @@ namespace PwApiWrapper
         public enum DataSourceType
         {
             Unknown = 0,
+            aaDTyp_DataSource = 0,
             RIS = 1,
             ODBC = 2,
             Informix = 3,
@@ -155,7 +156,7 @@ namespace PwApiWrapper
             if (arrayPointer != IntPtr.Zero)
             {
                 aaDocItemArray = new AaDocItem[plRealCount];
-                Int32 ptrForInt = arrayPointer.ToInt32();
+                Int64 ptrForInt = arrayPointer.ToInt64();
                 for (int i = 0; i < plRealCount; i++)
                 {
                     aaDocItemArray[i] = new AaDocItem();

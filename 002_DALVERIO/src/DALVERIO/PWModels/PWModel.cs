@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using PwApiWrapper.PWApiWrapper;
 
 namespace Bentley.ProjectWise.PowerShell.Common
 {
@@ -21,71 +20,6 @@ namespace Bentley.ProjectWise.PowerShell.Common
 	}
 	#endregion
 
-	#region ProjectWise User List (Permissions) Object
-	/// <summary>
-	/// Corresponds to the C# SDK's aaUserListInfo object
-	/// </summary>
-	public class UserList : IUserListable
-	{
-		#region UserList Constructor
-		/// <summary>
-		/// Constructor -- Constructs a UserList object
-		/// </summary>
-		/// <param name="activeDataSource">the ProjectWise datasource to which this UserList belongs. Intended to be discarded to save memory.</param>
-		/// <param name="userListID">the ProjectWise SDK's integer ID for this user list</param>
-		/// <param name="userListName">the name of this user list</param>
-		/// <param name="description">the description of this user list</param>
-		/// <param name="type">the type (access control, address book) of UserList</param>
-		/// <param name="isActive">whether or not this UserList is active/usable</param>
-		public UserList(DataSource activeDataSource, int userListID, string userListName,
-			string description, UserListType type, bool isActive)
-		{
-			this.Datasource = activeDataSource;
-			this.UserListID = userListID;
-			this.UserListName = userListName;
-			this.Description = description;
-			this.Type = type;
-			this.IsActive = isActive;
-		}
-		#endregion
-
-		#region UserList Properties
-		/// <summary>
-		/// This UserList object's datasource (should take more convenient handles to datasource management)
-		/// </summary>
-		public DataSource Datasource { get; private set; }
-
-		/// <summary>
-		/// The ProjectWise SDK's data representation for the user list's ID.
-		/// </summary>
-		public int UserListID { get; private set; }
-
-		#region IUserListable members
-		int IUserListable.ID { get { return UserListID; } }
-		/// <summary>
-		/// The name of the user list (may not interact properly with PS Provider - will need to inspect)
-		/// </summary>
-		public string UserListName { get; private set; }
-		string IUserListable.Name { get { return UserListName; } }
-		
-		/// <summary>
-		/// The description of the user list. May be null or empty (does NOT throw an error).
-		/// </summary>
-		public string Description { get; private set; }
-		#endregion
-
-		/// <summary>
-		/// Whether or not the user list is active
-		/// </summary>
-		public bool IsActive { get; private set; }
-
-		/// <summary>
-		/// The type of user list (access control or address book)
-		/// </summary>
-		public UserListType Type { get; private set; }
-		#endregion
-	}
-	#endregion
 
 	#region ProjectWise User List (Permissions) Parameter Marker Type
 	/// <summary>
@@ -109,170 +43,13 @@ namespace Bentley.ProjectWise.PowerShell.Common
 	/***********
 	* User
 	***********/
-	#region ProjectWise User Object
-	public class User
-	{
-		#region User Object Constructor
-		public User(DataSource dataSource, int userID, string userName,
-			string description, string email, UserType type, string secProvider, bool isActive)
-		{
-			this.Datasource = dataSource;
-			this.UserID = userID;
-			this.UserName = userName;
-			this.Description = description;
-			this.Email = email;
-			this.Type = type;
-			this.SecProvider = secProvider;
-			this.IsActive = isActive;
-		}
-		#endregion
 
-		#region User Object Properties
-		/// <summary>
-		/// The ProjectWise DataSource in which this user lives
-		/// </summary>
-		public DataSource Datasource { get; private set; }
-
-		/// <summary>
-		/// The ProjectWise SDK's integer ID for this user
-		/// </summary>
-		public int UserID { get; private set; }
-
-		/// <summary>
-		/// Whether or not this user is "active" (check documentation for what it means)
-		/// </summary>
-		public bool IsActive { get; private set; }
-
-		/// <summary>
-		/// This user's ProjectWise username
-		/// </summary>
-		public string UserName { get; private set; }
-
-		/// <summary>
-		/// This user's text-entered description. may be null.
-		/// </summary>
-		public string Description { get; private set; }
-
-		/// <summary>
-		/// This user's email
-		/// </summary>
-		public string Email { get; private set; }
-
-		/// <summary>
-		/// The type of user, whether real or system/logical
-		/// </summary>
-		public UserType Type { get; private set; }
-
-		/// <summary>
-		/// what kind of user this is (i.e. domain name)
-		/// </summary>
-		public string SecProvider { get; private set; }
-		#endregion
-	}
-	#endregion
-
-	#region ProjectWise User Parameter Marker Type
-	/// <summary>
-	/// Corresponds to the possible values in the ds_Usernames table for user_type column
-	/// </summary>
-	/// <seealso cref="User.Type"/>
-	public enum UserType
-	{
-		#region enum members: UserType
-		/// <summary>
-		/// A real user (associated with a windows, active directory, or features provider). Can log in.
-		/// </summary>
-		[CmdletParameterHidden]
-		Real = 1,
-
-		/// <summary>
-		/// A logical (or virtual or system) user (no external provider, [theoretically] cannot log in).
-		/// </summary>
-		[CmdletParameterHidden]
-		Logical = 2
-		#endregion
-	}
-	#endregion
 	#endregion
 
 	#region Group objects
 	/****************
 	* Group
 	****************/
-	#region ProjectWise Group Object
-	/// <summary>
-	/// Corresponds to the PSPWGroupInfo PSObject, and a Groups table row
-	/// </summary>
-	public class Group
-	{
-		#region Group Constructor
-		/// <summary>
-		/// Constructor -- Constructs a Group Object
-		/// </summary>
-		/// <param name="dataSource">The DataSource to which this Group belongs.
-		/// Note the problem: If you have too many DataSource references,
-		/// your code cannot unload their resources. This parameter is used for
-		/// design reasons, and, eventually, will be discarded.</param>
-		/// <param name="groupID">The Group's unique ProjectWise SDK integer ID</param>
-		/// <param name="groupName">The ProjectWise SDK name for Group. May be null or empty, but should not be.</param>
-		/// <param name="description">the text-entered description of this Group.
-		/// May be null or empty, but not recommended.</param>
-		/// <param name="type">The Type of Group (Synchronized (not implemented), 
-		/// Logical (i.e. Everyone), or Windows)</param>
-		/// <param name="secProvider">The name of the security authority (i.e. MicrosoftWindowsNT)</param>
-		/// <param name="isActive">Whether or not the Group is Active (the only GROUP_ACTIVE is 1)</param>
-		public Group(DataSource dataSource, int groupID, string groupName,
-			string description, GroupType type, string secProvider, bool isActive)
-		{
-			this.Datasource = dataSource;
-			this.GroupID = groupID;
-			this.GroupName = groupName;
-			this.Description = description;
-			this.Type = type;
-			this.SecProvider = secProvider;
-			this.IsActive = isActive;
-		}
-		#endregion
-
-		#region Group Properties
-		/// <summary>
-		/// This Group object's datasource (should take more convenient handles to datasource management)
-		/// </summary>
-		public DataSource Datasource { get; private set; }
-
-		/// <summary>
-		/// This Group's ProjectWise SDK integer ID number
-		/// </summary>
-		public int GroupID { get; private set; }
-
-		/// <summary>
-		/// This Group's ProjectWise SDK name. May be null or empty, but should not be.
-		/// </summary>
-		public string GroupName { get; private set; }
-
-		/// <summary>
-		/// This Group's ProjectWise description. May be null or empty.
-		/// </summary>
-		public string Description { get; private set; }
-
-		/// <summary>
-		/// The type of group (Synchronized (not implemented), Logical, or Windows
-		/// should always be Windows for practical purposes)
-		/// </summary>
-		public GroupType Type { get; private set; }
-
-		/// <summary>
-		/// The name of the security authority (in practice always MicrosoftWindowsNT)
-		/// </summary>
-		public string SecProvider { get; private set; }
-
-		/// <summary>
-		/// Whether or not the Group is Active (GROUP_ACTIVE is 1, else is false)
-		/// </summary>
-		public bool IsActive { get; private set; }
-		#endregion
-	}
-	#endregion
 
 	#region ProjectWise Group Parameter Marker Type
 	public enum GroupType
@@ -413,6 +190,8 @@ namespace Bentley.ProjectWise.PowerShell.Common
 	[Flags()]
 	public enum CustomModuleMask
 	{
+		/// <summary>No module mask given; the API is initialized as it is.</summary>
+		None = 0,
 		/// <summary>Represents all modules, including the Administrator.</summary>
 		ALL = 0,
 		/// <summary>Corresponds to the Explorer, or the product "ProjectWise Explorer Server"</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Resources;
-using System.Windows.Forms;
 using System.Reflection;
 
 namespace NORLANIA.Common

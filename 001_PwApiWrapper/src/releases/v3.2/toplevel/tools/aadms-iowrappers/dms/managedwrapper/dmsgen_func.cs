@@ -1,6 +1,5 @@
 // dmsgen_func.cs 
 using System;
-using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 namespace PwApiWrapper {
