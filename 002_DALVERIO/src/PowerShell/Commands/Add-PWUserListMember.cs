@@ -84,7 +84,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 
 					if (userList2.ID == userList.ID)
 						this.ThrowPWError("Error adding UserList to UserList: Cannot add a UserList to itself.");
-					if (userList2.Owner != userList.Owner)
+					if (!Equals(userList2.Owner?.UserID, userList.Owner?.UserID))
 						this.ThrowPWError("Error adding UserList to UserList: Owner must be the same for both lists.");
 					if (userList2.Type != userList.Type)
 						this.ThrowPWError("Error adding UserList to UserList: Type must be the same for both lists.");
