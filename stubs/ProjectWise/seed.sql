@@ -33,7 +33,8 @@ INSERT INTO dms_ulst VALUES (1, 'Project Team', 'Everyone on the bridge project'
 INSERT INTO dms_ulmb VALUES (1, 1, 2), (1, 2, 3);
 INSERT INTO dms_stor VALUES
     (1, 'Main', 'Main storage', 'localhost', 'D:/PWStorage/Main', 'TCPIP'),
-    (2, 'Archive', 'Archive storage', 'fileserver', 'E:/PWStorage/Archive', 'TCPIP');
+    (2, 'Archive', 'Archive storage', 'fileserver', 'E:/PWStorage/Archive', 'TCPIP'),
+    (3, 'Legacy', 'Storage of the old server', 'oldserver', 'F:\Legacy', 'TCPIP');
 INSERT INTO dms_proj VALUES (1, 'Bridge Design', 1), (2, 'Archive 2020', 2), (3, 'Empty Project', 1);
 INSERT INTO dms_doc VALUES (11, 1, 'deck.dgn'), (12, 1, 'piers.dgn'), (13, 1, 'report.docx'), (21, 2, 'old.dwg');
 INSERT INTO ds_mapping VALUES ('S-1-5-21-1004-2', 1, 2, 1);
