@@ -101,18 +101,19 @@ typedef struct
     WCHAR name[256];
 } RenditionOption;
 
+#define OPTION_BY_NAME " FROM rend_opts WHERE o_kind = ?1 AND o_name = ?2 COLLATE NOCASE"
+
 static RenditionOption *find_option(const char *kind, const WCHAR *name)
 {
-    char guid[37];
-    WCHAR text[37];
+    char guid[64];
+    WCHAR text[64];
     clear_error();
     sqlite3 *db = active_db();
     RenditionOption *option = calloc(1, sizeof *option);
-    const char *sql = "SELECT o_guid, o_name FROM rend_opts WHERE o_kind = ?1 AND o_name = ?2 COLLATE NOCASE";
-    if (db && sql_text(db, text, 37, sql, "ts", kind, name))
+    if (db && sql_text(db, text, 64, "SELECT o_guid" OPTION_BY_NAME, "ts", kind, name) &&
+        sql_text(db, option->name, 256, "SELECT o_name" OPTION_BY_NAME, "ts", kind, name))
     {
         u16to8(guid, sizeof guid, text);
-        sql_text(db, option->name, 256, "SELECT o_name FROM rend_opts WHERE o_kind = ?1 AND o_name = ?2 COLLATE NOCASE", "ts", kind, name);
         if (text_to_guid(guid, &option->id))
             return option;
     }
