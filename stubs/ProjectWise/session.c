@@ -624,10 +624,11 @@ static BOOL prompt(const char *label, const WCHAR *given, WCHAR *answer, int siz
         return FALSE;
     char c;
     ssize_t got;
-    while ((got = read(STDIN_FILENO, &c, 1)) == 1 && c != '\n')
+    /* a terminal left in raw mode by the host ends a line with CR and input with Ctrl-D */
+    while ((got = read(STDIN_FILENO, &c, 1)) == 1 && c != '\n' && c != '\r' && c != 4)
         if (n < TEXT - 1)
             line[n++] = c;
-    if (got != 1 && n == 0)
+    if ((got != 1 || c == 4) && n == 0)
         return FALSE;
     line[n] = 0;
     u8to16(answer, size, trim(line));
