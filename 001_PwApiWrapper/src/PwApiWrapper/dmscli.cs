@@ -45,7 +45,7 @@ public class dmscli
       }
 
    [DllImport("dmscli.dll", EntryPoint = "aaApi_Login", CharSet = CharSet.Unicode)]
-   public static extern bool _aaApi_Login(dmawin.DataSourceType lDSType, String lpctstrDSource, String lpctstrUser, String lpctstrPassword, String lpctstrSchema);
+   internal static extern bool _aaApi_Login(dmawin.DataSourceType lDSType, String lpctstrDSource, String lpctstrUser, String lpctstrPassword, String lpctstrSchema);
 
    /*inline*/ public static bool aaApi_Login(dmawin.DataSourceType lDSType, String lpctstrDSource, String lpctstrUser, String lpctstrPassword, String lpctstrSchema)
       {
