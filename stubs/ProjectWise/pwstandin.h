@@ -17,7 +17,6 @@ typedef void *HANDLE;
 /* error ids, as dmsgen.ErrorCode names them */
 #define AAERR_CANCEL 50001
 #define AAERR_PARAMETER 50002
-#define AAERR_TOO_SMALL_BUFFER 50006
 #define AAERR_ADD_DUPLICATE_VALUE 50011
 #define AAERR_OBJECT_DOES_NOT_EXIST 50018
 #define AAERR_NO_ACTIVE_DATASOURCE 50045

@@ -123,7 +123,6 @@ static const char *message_of(int id)
     {
     case AAERR_CANCEL: return "Operation canceled by the user.";
     case AAERR_PARAMETER: return "Invalid parameter.";
-    case AAERR_TOO_SMALL_BUFFER: return "The buffer is too small.";
     case AAERR_ADD_DUPLICATE_VALUE: return "The value is already there.";
     case AAERR_OBJECT_DOES_NOT_EXIST: return "The object does not exist.";
     case AAERR_NO_ACTIVE_DATASOURCE: return "No active datasource.";
