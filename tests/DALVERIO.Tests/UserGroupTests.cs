@@ -34,6 +34,7 @@ namespace DALVERIO.Tests
             User asmith = (User)Run("Get-PWUser -UserID 3").Single().BaseObject;
             Assert.Equal(UserType.Windows, asmith.Type);
             Assert.False(asmith.IsConnected);
+            Assert.False(asmith.Disabled);
             Assert.Equal(new DateTime(2024, 3, 10, 14, 0, 0), asmith.CreationDate);
             Assert.Equal(UserType.Synced, UserNamed("jdoe").Type);
             Assert.Equal(UserType.Logical, UserNamed("admin").Type);

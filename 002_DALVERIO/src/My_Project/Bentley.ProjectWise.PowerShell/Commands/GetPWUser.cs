@@ -172,7 +172,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                 if (LicenseExpirationDate != "")
                     LicenseExpirationDate_dt = DateTime.Parse(LicenseExpirationDate);
 
-                return new User(iD, name, description, email, migrationCode, userType, isConnected, isActive, GracePeriodExpirationDate_dt, LicenseExpirationDate_dt);
+                return new User(iD, name, description, email, migrationCode, userType, isConnected, !isActive, GracePeriodExpirationDate_dt, LicenseExpirationDate_dt);
             }
             return new User(iD, name, description, email, migrationCode, userType);
         }
