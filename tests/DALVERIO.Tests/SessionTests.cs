@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Bentley.ProjectWise.PowerShell.Commands;
@@ -45,16 +46,7 @@ namespace DALVERIO.Tests
         [Fact]
         public void OpenPWConnectionGuiLogsInWithWhatIsTypedAtThePrompts()
         {
-            ProcessStartInfo start = new ProcessStartInfo("dotnet")
-            {
-                WorkingDirectory = RepositoryRoot,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-            };
-            foreach (string argument in new[] { "tool", "run", "pwsh", "-NoProfile", "-NonInteractive", "-Command",
-                "Import-Module '" + typeof(OpenPWConnection).Assembly.Location + "'; Open-PWConnection -GUI -Verbose" })
-                start.ArgumentList.Add(argument);
-            using Process pwsh = Process.Start(start);
+            using Process pwsh = StartPwsh("Open-PWConnection -GUI -Verbose", null);
             pwsh.StandardInput.Write("demo\nasmith\nasmith1\n");
             pwsh.StandardInput.Close();
             string output = pwsh.StandardOutput.ReadToEnd();
@@ -85,6 +77,15 @@ namespace DALVERIO.Tests
             Assert.True((bool)datasources[0].IsPublishedByGateway);
             Assert.True((bool)datasources[1].IsSecure);
             Assert.Equal("Oracle", datasources[1].DatabaseType.ToString());
+
+            string onlyDmsgen = Directory.CreateTempSubdirectory().FullName;
+            File.CreateSymbolicLink(Path.Combine(onlyDmsgen, "dmsgen.dll.so"), Path.Combine(RepositoryRoot, "stubs", "ProjectWise", "bin", "libpwstandin.so"));
+            using Process pwsh = StartPwsh("Get-PWDatasource 2>$null 3>$null; 'errors: ' + $Error.Count", onlyDmsgen);
+            pwsh.StandardInput.Close();
+            string output = pwsh.StandardOutput.ReadToEnd();
+            pwsh.WaitForExit();
+            Directory.Delete(onlyDmsgen, true);
+            Assert.Contains("errors: 1", output);
         }
 
         [Fact]
@@ -118,6 +119,22 @@ namespace DALVERIO.Tests
             Assert.Contains("'nobody' does not exist", dmsgen.aaApi_GetLastErrorDetail());
             Assert.True(dmsgen.aaApi_RemoveLastError());
             Assert.Equal(0, dmsgen.aaApi_GetLastErrorId());
+        }
+
+        private static Process StartPwsh(string command, string libraryPath)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("dotnet")
+            {
+                WorkingDirectory = RepositoryRoot,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            if (libraryPath != null)
+                start.Environment["LD_LIBRARY_PATH"] = libraryPath;
+            foreach (string argument in new[] { "tool", "run", "pwsh", "-NoProfile", "-NonInteractive", "-Command",
+                "Import-Module '" + typeof(OpenPWConnection).Assembly.Location + "'; " + command })
+                start.ArgumentList.Add(argument);
+            return Process.Start(start);
         }
     }
 }

@@ -139,10 +139,10 @@ namespace PwApiWrapper
         public static extern int aaApi_GetWorkspaceProfileSettings2(StringBuilder workspaceRoot, int workspaceRootSize, StringBuilder userCfg, int userCfgSize, StringBuilder projectCfg, int projectCfgSize, StringBuilder userInterface, int userInterfaceSize, WorkspaceProfileFlags pFlags, StringBuilder commandLineArgs, int commandLineArgsSize, StringBuilder acadProfile, int acadProfileSize, int projectId, int documentId, int userId);
 
         [DllImport("dmawin.dll", CharSet = CharSet.Unicode)]
-        public static extern int aaApi_FetchDocuments(dmscli.DocFetchFlags fetchFlags, LengthyOperationFlags opFlags, int docCount, AaDocItem[] pDocuments, string pWorkDir, string pComments, string pFileNameBuf, int bufferSize);
+        public static extern int aaApi_FetchDocuments(dmscli.DocFetchFlags fetchFlags, LengthyOperationFlags opFlags, int docCount, AaDocItem[] pDocuments, string pWorkDir, string pComments, StringBuilder pFileNameBuf, int bufferSize);
 
         [DllImport("dmawin.dll", CharSet = CharSet.Unicode)]
-        public static extern int aaApi_FetchDocuments2(dmscli.DocFetchFlags fetchFlags, LengthyOperationFlags opFlags, int docCount, AaDocItem[] pDocuments, Guid[] pDocumentGuids, string pWorkDir, string pComments, string pFileNameBuf, int bufferSize, IntPtr phChklSet);
+        public static extern int aaApi_FetchDocuments2(dmscli.DocFetchFlags fetchFlags, LengthyOperationFlags opFlags, int docCount, AaDocItem[] pDocuments, Guid[] pDocumentGuids, string pWorkDir, string pComments, StringBuilder pFileNameBuf, int bufferSize, IntPtr phChklSet);
 
         static dmawin()
         {

@@ -32,7 +32,7 @@ namespace Bentley.ProjectWise.PowerShell.Common
 				}
 				catch (Exception e)
 				{
-					this.ThrowPWError(e, "initializing ProjectWise API", ErrorCategory.NotSpecified, false);
+					this.ThrowPWError(e, "initializing ProjectWise API", ErrorCategory.NotSpecified, true);
 				}
 			}
 		}
