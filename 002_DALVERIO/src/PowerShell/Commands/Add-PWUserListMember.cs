@@ -79,17 +79,17 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 				}
 				else if (_UserListID > 0) //If a user list ID passed in, get the userlist object
 				{
-					UserList userList2 = GetPWUserList.getSingleUserListById(_UserListID);
+					UserList memberList = GetPWUserList.getSingleUserListById(_UserListID);
 					managerType = dmscli.ManagerTypes.USERLIST;
 
-					if (userList2.ID == userList.ID)
+					if (memberList.ID == userList.ID)
 						this.ThrowPWError("Error adding UserList to UserList: Cannot add a UserList to itself.");
-					if (!Equals(userList2.Owner?.UserID, userList.Owner?.UserID))
+					if (!Equals(memberList.Owner?.UserID, userList.Owner?.UserID))
 						this.ThrowPWError("Error adding UserList to UserList: Owner must be the same for both lists.");
-					if (userList2.Type != userList.Type)
+					if (memberList.Type != userList.Type)
 						this.ThrowPWError("Error adding UserList to UserList: Type must be the same for both lists.");
 
-					memberObject = userList2;
+					memberObject = memberList;
 				}
 
 				if (memberObject == null)

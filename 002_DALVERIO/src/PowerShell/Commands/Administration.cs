@@ -696,10 +696,10 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                 query.Name = _Name;
 
                 // write results to the command response
-                foreach (Storage user in query.Invoke())
+                foreach (Storage storage in query.Invoke())
                 {
                     count++;
-                    theStorage = user;
+                    theStorage = storage;
                 }
 
                 // if we didn't find the new object, something is wrong
@@ -886,7 +886,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
             try
             {
                 bool ret = false;
-                int userID = -1;
+                int userListID = -1;
 
                 // if we're creating an Access Control list
                 if (_Type == UserListType.AccessControl)
@@ -896,7 +896,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                     {
                         WriteWarning("AccessControl UserLists must be global; they cannot have an Owner");
                     }
-                    ret = dmscli.aaApi_CreateUserList(ref userID, 1, 0, _UserListName, _Description);
+                    ret = dmscli.aaApi_CreateUserList(ref userListID, 1, 0, _UserListName, _Description);
                 }
                 // if we're assigning a owner
                 else
@@ -910,7 +910,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                     }
 
                     // create Userlist
-                    ret = dmscli.aaApi_CreateUserList(ref userID, 2, ownerId, _UserListName, _Description);
+                    ret = dmscli.aaApi_CreateUserList(ref userListID, 2, ownerId, _UserListName, _Description);
                 }// end if not access control list
 
                 if (!ret)
@@ -921,7 +921,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                 WriteVerbose("Created 1 UserList");
                 try
                 {
-                    WriteObject(GetPWUserList.getSingleUserListById(userID));
+                    WriteObject(GetPWUserList.getSingleUserListById(userListID));
                 }
                 catch (Exception e)
                 {

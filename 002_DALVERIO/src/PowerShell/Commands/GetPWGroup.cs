@@ -149,10 +149,10 @@ namespace Bentley.ProjectWise.PowerShell.Commands
             int groupID = dmscli.aaApi_DmsDataBufferGetNumericProperty(dataBuffer, 1, index);
             string groupName = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 2, index);
             string groupDescription = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 3, index);
-            string groupCategory = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 5, index);
+            string groupSecProvider = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 5, index);
             GroupType groupType = getGroupType(groupID, dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 4, index));
 
-            return new Group(groupID, groupName, groupDescription, groupCategory, groupType);
+            return new Group(groupID, groupName, groupDescription, groupSecProvider, groupType);
         }
 
         protected static GroupType getGroupType(int groupID, string baseType)

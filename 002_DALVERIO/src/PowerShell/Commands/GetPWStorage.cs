@@ -133,14 +133,14 @@ namespace Bentley.ProjectWise.PowerShell.Commands
             int iD = dmscli.aaApi_DmsDataBufferGetNumericProperty(dataBuffer, 1, index);
             string name = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 2, index);
             string description = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 3, index);
-            string userName = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 4, index);
+            string host = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 4, index);
 
             string path_dmsnotation = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 5, index);
-            string type = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 6, index);
+            string protocol = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 6, index);
 
             string path_psnotation = DmsFilePathToPSFormat(path_dmsnotation);
 
-            return new Storage(iD, name, description, userName, path_psnotation, type);
+            return new Storage(iD, name, description, host, path_psnotation, protocol);
 
         }
 

@@ -152,7 +152,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
             string description = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 3, index);
 
             string email = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 5, index);
-            string migrationCode = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 7, index);
+            string secProvider = dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 7, index);
             UserType userType = getUserType(iD, dmscli.aaApi_DmsDataBufferGetStringProperty(dataBuffer, 6, index));
 
             if (dmscli.aaApi_HasAdminSetup() && dmscli.aaApi_DmsDataBufferGetType(dataBuffer) == 94)
@@ -172,9 +172,9 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                 if (LicenseExpirationDate != "")
                     LicenseExpirationDate_dt = DateTime.Parse(LicenseExpirationDate);
 
-                return new User(iD, name, description, email, migrationCode, userType, isConnected, !isActive, GracePeriodExpirationDate_dt, LicenseExpirationDate_dt);
+                return new User(iD, name, description, email, secProvider, userType, isConnected, !isActive, GracePeriodExpirationDate_dt, LicenseExpirationDate_dt);
             }
-            return new User(iD, name, description, email, migrationCode, userType);
+            return new User(iD, name, description, email, secProvider, userType);
         }
 
         private static UserType getUserType(int userID, string baseType)
