@@ -9,17 +9,10 @@ public class dmscli
 
    public enum ManagerTypes
       {
-         NONE = 0,
-         USERS = 1,
-         GROUPS = 2,
-         USERLIST = 3,
-         ManagerType_None = NONE,
-         ManagerType_User = USERS,
-         ManagerType_Group = GROUPS,
-         ManagerType_UserList = USERLIST,
-         User = USERS,
-         Group = GROUPS,
-         UserList = USERLIST
+         None = 0,
+         User = 1,
+         Group = 2,
+         UserList = 3
       }
 
    public enum DocFetchFlags

@@ -64,23 +64,23 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 			{
 				IUserListable memberObject = null;
 
-				dmscli.ManagerTypes managerType = dmscli.ManagerTypes.NONE;
+				dmscli.ManagerTypes managerType = dmscli.ManagerTypes.None;
 
 				//If a user ID was passed in, get the user.
 				if (_UserID > 0)
 				{
 					memberObject = GetPWUser.getSingleUserById(_UserID);
-					managerType = dmscli.ManagerTypes.USERS;
+					managerType = dmscli.ManagerTypes.User;
 				}
 				else if (_GroupID > 0) //If a group ID was passed in, get the group object
 				{
 					memberObject = GetPWGroup.getSingleGroupById(_GroupID);
-					managerType = dmscli.ManagerTypes.GROUPS;
+					managerType = dmscli.ManagerTypes.Group;
 				}
 				else if (_UserListID > 0) //If a user list ID passed in, get the userlist object
 				{
 					UserList memberList = GetPWUserList.getSingleUserListById(_UserListID);
-					managerType = dmscli.ManagerTypes.USERLIST;
+					managerType = dmscli.ManagerTypes.UserList;
 
 					if (memberList.ID == userList.ID)
 						this.ThrowPWError("Error adding UserList to UserList: Cannot add a UserList to itself.");

@@ -80,19 +80,19 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                 }
                 else if (_UserID > 0 && Exclude == false)
                 {
-                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferByMembers(-1, -1, 1, _UserID);
+                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferByMembers(-1, -1, (int)dmscli.ManagerTypes.User, _UserID);
                 }
                 else if (_UserID > 0 && Exclude == true)
                 {
-                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferUserNotIn(-1, -1, 1, _UserID);
+                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferUserNotIn(-1, -1, (int)dmscli.ManagerTypes.User, _UserID);
                 }
                 else if (_GroupID > 0 && Exclude == false)
                 {
-                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferByMembers(-1, -1, 2, _GroupID);
+                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferByMembers(-1, -1, (int)dmscli.ManagerTypes.Group, _GroupID);
                 }
                 else if (_GroupID > 0 && Exclude == true)
                 {
-                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferUserNotIn(-1, -1, 2, _GroupID);
+                    dataBufferIntPtr = dmscli.aaApi_SelectUserListDataBufferUserNotIn(-1, -1, (int)dmscli.ManagerTypes.Group, _GroupID);
                 }
                 else
                 {

@@ -76,22 +76,22 @@ namespace Bentley.ProjectWise.PowerShell.Commands
             try
             {
                 IUserListable member = null;
-                PwApiWrapper.dmscli.ManagerTypes memberType = PwApiWrapper.dmscli.ManagerTypes.ManagerType_None;
+                PwApiWrapper.dmscli.ManagerTypes memberType = PwApiWrapper.dmscli.ManagerTypes.None;
 
                 if (_UserID > 0)
                 {
                     member = GetPWUser.getSingleUserById(_UserID);
-                    memberType = PwApiWrapper.dmscli.ManagerTypes.ManagerType_User;
+                    memberType = PwApiWrapper.dmscli.ManagerTypes.User;
                 }
                 else if (_GroupID > 0)
                 {
                     member = GetPWGroup.getSingleGroupById(_GroupID);
-                    memberType = PwApiWrapper.dmscli.ManagerTypes.ManagerType_Group;
+                    memberType = PwApiWrapper.dmscli.ManagerTypes.Group;
                 }
                 else if (_UserListID > 0)
                 {
                     UserList userlist = GetPWUserList.getSingleUserListById(_UserListID);
-                    memberType = PwApiWrapper.dmscli.ManagerTypes.ManagerType_UserList;
+                    memberType = PwApiWrapper.dmscli.ManagerTypes.UserList;
 
                     if (userlist.ID == originalList.ID)
                     {
