@@ -63,8 +63,6 @@ namespace PwApiWrapper
 
         public ConnectionManager()
         {
-            Connection currentConnection = new Connection();
-            
             bool bActive = false;
             int lService = 0;
             int lDatasourceType = 0;

@@ -160,8 +160,8 @@ namespace PwApiWrapper
                 for (int i = 0; i < plRealCount; i++)
                 {
                     aaDocItemArray[i] = new AaDocItem();
-                    aaDocItemArray[i].lProjectId = (Int32)Marshal.ReadInt32(new IntPtr(ptrForInt + i * 532));
-                    aaDocItemArray[i].lDocumentId = (Int32)Marshal.ReadInt32(new IntPtr(ptrForInt + i * 532 + 4));
+                    aaDocItemArray[i].lProjectId = Marshal.ReadInt32(new IntPtr(ptrForInt + i * 532));
+                    aaDocItemArray[i].lDocumentId = Marshal.ReadInt32(new IntPtr(ptrForInt + i * 532 + 4));
                 }
                 dmsgen.aaApi_Free(arrayPointer);
             }

@@ -15,9 +15,7 @@ namespace NORLANIA.Common
                 if (-1 != resource.IndexOf(str))
                 {
                     string resourcename = resource.Substring(0, resource.IndexOf(".resources"));
-                    ResourceManager mgr = new ResourceManager(resourcename, assy);
-
-                    return mgr;
+                    return new ResourceManager(resourcename, assy);
                 }
             }
 

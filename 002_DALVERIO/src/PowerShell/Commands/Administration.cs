@@ -149,7 +149,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
         public SwitchParameter Default
         {
             get { return _Default; }
-            set { _Default = (bool)value; }
+            set { _Default = value; }
         }
 
         #endregion
@@ -545,7 +545,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
         public SwitchParameter DomainGroup
         {
             get { return _DomainGroup; }
-            set { _DomainGroup = (bool)value; }
+            set { _DomainGroup = value; }
         }
 
         string _Description;
@@ -564,7 +564,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
         public SwitchParameter Admin
         {
             get { return _Admin; }
-            set { _Admin = (bool)value; }
+            set { _Admin = value; }
         }
 
         #endregion
@@ -732,7 +732,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
         public SwitchParameter DomainUser
         {
             get { return _DomainUser; }
-            set { _DomainUser = (bool)value; }
+            set { _DomainUser = value; }
         }
 
         string _UserName;

@@ -33,8 +33,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 			try
 			{
 				aaApiInitialized = false;
-				bool aaOApiUnInitSuccess = aaodsapi.aaOApi_Uninitialize();
-				if (!aaOApiUnInitSuccess)
+				if (!aaodsapi.aaOApi_Uninitialize())
 				{
 					ThrowPWError("Failed to uninitialize ProjectWise ODS API");
 				}

@@ -141,7 +141,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
             {
                 try
                 {
-                    owner = (User)GetPWUser.getSingleUserById(ownerID);
+                    owner = GetPWUser.getSingleUserById(ownerID);
                 }
                 catch (Exception ex)
                 {

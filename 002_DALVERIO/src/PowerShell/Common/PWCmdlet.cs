@@ -22,8 +22,7 @@ namespace Bentley.ProjectWise.PowerShell.Common
 				try
 				{
 					dmscli.aaApi_Initialize(0);
-					bool aaOApiInitSuccess = aaodsapi.aaOApi_Initialize();
-					if (!aaOApiInitSuccess)
+					if (!aaodsapi.aaOApi_Initialize())
 					{
 						ThrowPWError("Failed to Initialize ProjectWise ODS API");
 					}
