@@ -361,9 +361,9 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 
             int DBType = -1;
             if (_SqlServer)
-                DBType = 2;
+                DBType = (int)DatasourceDatabaseType.SQLServer;
             else if (_Oracle)
-                DBType = 1;
+                DBType = (int)DatasourceDatabaseType.Oracle;
             else
             {
                 ThrowPWError("Invalid Datasource Type");
@@ -896,7 +896,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                     {
                         WriteWarning("AccessControl UserLists must be global; they cannot have an Owner");
                     }
-                    ret = dmscli.aaApi_CreateUserList(ref userListID, 1, 0, _UserListName, _Description);
+                    ret = dmscli.aaApi_CreateUserList(ref userListID, (int)UserListType.AccessControl, 0, _UserListName, _Description);
                 }
                 // if we're assigning a owner
                 else
@@ -910,7 +910,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
                     }
 
                     // create Userlist
-                    ret = dmscli.aaApi_CreateUserList(ref userListID, 2, ownerId, _UserListName, _Description);
+                    ret = dmscli.aaApi_CreateUserList(ref userListID, (int)UserListType.AddressBook, ownerId, _UserListName, _Description);
                 }// end if not access control list
 
                 if (!ret)

@@ -159,7 +159,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
         {
             if (baseType == "W" )
             {
-                string getGroupAuthStatus_SQL = "select o_sidno,o_itemtype,o_itemno,o_status from ds_mapping where o_itemtype=" + 2 + " AND o_itemno=" + groupID.ToString();
+                string getGroupAuthStatus_SQL = "select o_sidno,o_itemtype,o_itemno,o_status from ds_mapping where o_itemtype=" + (int)dmscli.ManagerTypes.Group + " AND o_itemno=" + groupID.ToString();
 
                 IntPtr GroupMapResultBuffIntPtr = dmscli.aaApi_SqlSelectDataBuffer(getGroupAuthStatus_SQL, null);
 

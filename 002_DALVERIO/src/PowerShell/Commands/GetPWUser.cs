@@ -181,7 +181,7 @@ namespace Bentley.ProjectWise.PowerShell.Commands
         {
             if (baseType == "W")
             {
-                string getUserAuthStatus_SQL = "select o_sidno,o_itemtype,o_itemno,o_status from ds_mapping where o_itemtype=" + 1 + " AND o_itemno=" + userID.ToString();
+                string getUserAuthStatus_SQL = "select o_sidno,o_itemtype,o_itemno,o_status from ds_mapping where o_itemtype=" + (int)dmscli.ManagerTypes.User + " AND o_itemno=" + userID.ToString();
 
                 IntPtr UserMapResultBuffIntPtr = dmscli.aaApi_SqlSelectDataBuffer(getUserAuthStatus_SQL, null);
 
