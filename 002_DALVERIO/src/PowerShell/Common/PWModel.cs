@@ -39,11 +39,6 @@ namespace Bentley.ProjectWise.PowerShell.Common
 		#endregion
 	}
 	#endregion
-
-	/***********
-	* User
-	***********/
-
 	#endregion
 
 	#region Group objects
