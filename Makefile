@@ -1,6 +1,6 @@
 # make test   builds everything (the ProjectWise stand-in too) and runs the tests
 # make pwsh   starts pwsh with the built module imported, on the stand-in's demo datasource in .pwdata/
-MODULE = 002_DALVERIO/bin/Debug/net10.0/DALVERIO.dll
+MODULE = DALVERIO/bin/Debug/net10.0/DALVERIO.dll
 STANDIN = stubs/ProjectWise
 STANDIN_BIN = $(STANDIN)/bin
 
