@@ -16,6 +16,7 @@ namespace DALVERIO.Tests
 
             Assert.Equal("Hello from the resources", manager.GetString("Greeting"));
             Assert.Null(ResourceUtil.GetResourceBySubstring(assembly, "NoSuchResource"));
+            Assert.Null(ResourceUtil.GetResourceBySubstring(Assembly.Load("System.Drawing.Common"), "ShieldIcon"));
         }
     }
 }

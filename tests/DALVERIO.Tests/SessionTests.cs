@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Bentley.ProjectWise.PowerShell.Commands;
 using PwApiWrapper;
@@ -105,6 +106,17 @@ namespace DALVERIO.Tests
             ProjectWiseLoginFailedException failed = Assert.Throws<ProjectWiseLoginFailedException>(() =>
                 new ConnectionManager().OpenConnection(dmawin.DataSourceType.aaDTyp_DataSource, "demo", "bwilson", "nope", null));
             Assert.Contains("PW Error: Wrong password for user 'bwilson'", failed.Message);
+
+            OpenWithoutDispose();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(IntPtr.Zero, dmscli.aaApi_GetActiveDatasource());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void OpenWithoutDispose()
+        {
+            new ConnectionManager().OpenConnection(dmawin.DataSourceType.aaDTyp_DataSource, "demo", "asmith", "asmith1", null);
         }
 
         [Fact]

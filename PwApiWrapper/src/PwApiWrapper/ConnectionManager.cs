@@ -54,6 +54,7 @@ namespace PwApiWrapper
             }
         }
 
+        private Hashtable threadConnections = AllConnections;
         private ArrayList instConnections = new ArrayList();
 
         private Connection EntryConnection = null;
@@ -86,13 +87,15 @@ namespace PwApiWrapper
                     EntryConnection.DatasourceName = lptstrDatasource.ToString();
                     EntryConnection.User = lptstrUserInfo.ToString();
                     EntryConnection.SchemaFile = lptstrSchemaFile.ToString();
-                    OpenConnection(EntryConnection, dmscli.aaApi_GetActiveDatasource(), lptstrCurrentProject.ToString());
+                    OpenConnection(EntryConnection, dmscli.aaApi_GetActiveDatasource(), null);
                 }
             }
         }
 
         ~ConnectionManager()
         {
+            // the entry session stays as the caller left it; only this manager's own sessions are closed
+            EntryConnection = null;
             Dispose();
         }
 
@@ -154,7 +157,7 @@ namespace PwApiWrapper
 
         private void ActivateConnection(Connection connection, String password)
         {
-            ConnectionState connectionState = (ConnectionState)AllConnections[connection];
+            ConnectionState connectionState = (ConnectionState)threadConnections[connection];
             if (connectionState != null)
             {
                 if ((connectionState.hDSource == IntPtr.Zero) || (dmscli.aaApi_ActivateDatasourceByHandle(connectionState.hDSource) == IntPtr.Zero))
@@ -170,11 +173,11 @@ namespace PwApiWrapper
 
         private void OpenConnection(Connection connection, String password)
         {
-            ConnectionState connectionState = (ConnectionState)AllConnections[connection];
+            ConnectionState connectionState = (ConnectionState)threadConnections[connection];
             if (connectionState == null)
             {
                 connectionState = new ConnectionState();
-                AllConnections[connection] = connectionState;
+                threadConnections[connection] = connectionState;
             }
             connectionState.refCount++;
 
@@ -183,11 +186,11 @@ namespace PwApiWrapper
 
         private void OpenConnection(Connection connection, IntPtr handle, String password)
         {
-            ConnectionState connectionState = (ConnectionState)AllConnections[connection];
+            ConnectionState connectionState = (ConnectionState)threadConnections[connection];
             if (connectionState == null)
             {
                 connectionState = new ConnectionState();
-                AllConnections[connection] = connectionState;
+                threadConnections[connection] = connectionState;
             }
             connectionState.refCount++;
             connectionState.hDSource = handle;
@@ -202,12 +205,12 @@ namespace PwApiWrapper
 
         private void CloseConnection(Connection connection, bool suppressLogout)
         {
-            ConnectionState connectionState = (ConnectionState)AllConnections[connection];
+            ConnectionState connectionState = (ConnectionState)threadConnections[connection];
             if (connectionState != null)
             {
                 if (--connectionState.refCount <= 0)
                 {
-                    AllConnections.Remove(connection);
+                    threadConnections.Remove(connection);
                     if (!suppressLogout && connectionState.hDSource != IntPtr.Zero)
                     {
                         dmscli.aaApi_LogoutByHandle(connectionState.hDSource);

@@ -12,7 +12,7 @@ namespace NORLANIA.Common
 
             foreach (string resource in resources)
             {
-                if (-1 != resource.IndexOf(str))
+                if (-1 != resource.IndexOf(str) && -1 != resource.IndexOf(".resources"))
                 {
                     string resourcename = resource.Substring(0, resource.IndexOf(".resources"));
                     return new ResourceManager(resourcename, assy);
