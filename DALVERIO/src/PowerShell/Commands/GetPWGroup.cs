@@ -163,7 +163,10 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 
                 IntPtr GroupMapResultBuffIntPtr = dmscli.aaApi_SqlSelectDataBuffer(getGroupAuthStatus_SQL, null);
 
-                if (dmscli.aaApi_DmsDataBufferGetCount(GroupMapResultBuffIntPtr) == 0)
+                int mappingCount = dmscli.aaApi_DmsDataBufferGetCount(GroupMapResultBuffIntPtr);
+                dmscli.aaApi_DmsDataBufferFree(GroupMapResultBuffIntPtr);
+
+                if (mappingCount == 0)
                     return GroupType.Windows;
                 else
                     return GroupType.Synced;

@@ -185,7 +185,10 @@ namespace Bentley.ProjectWise.PowerShell.Commands
 
                 IntPtr UserMapResultBuffIntPtr = dmscli.aaApi_SqlSelectDataBuffer(getUserAuthStatus_SQL, null);
 
-                if (dmscli.aaApi_DmsDataBufferGetCount(UserMapResultBuffIntPtr) == 0)
+                int mappingCount = dmscli.aaApi_DmsDataBufferGetCount(UserMapResultBuffIntPtr);
+                dmscli.aaApi_DmsDataBufferFree(UserMapResultBuffIntPtr);
+
+                if (mappingCount == 0)
                     return UserType.Windows;
                 else
                     return UserType.Synced;
